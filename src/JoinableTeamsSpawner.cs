@@ -1,0 +1,129 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using Parse;
+using PicnicCommon;
+
+/***
+ * Responsible for spawning the joinable team prefabs, and getting the data from the server.
+ **/
+public class JoinableTeamsSpawner : MonoBehaviour 
+{
+    /// <summary>
+    /// Page starts at -1 after a load so the first RefreshChoices shows page 0.
+    /// </summary>
+    int m_page = 0;
+    int m_maxTeamSize = 0;
+    int m_numPages = 0;
+    bool m_initialised = false;
+
+    [SerializeField]
+    PicnicCommon.UIPopUp m_popup;
+
+    [SerializeField]
+    tk2dUIItem m_refreshItem;
+
+    [SerializeField]
+    TeamChoiceController[] m_teamButtons;
+
+    [SerializeField]
+    GameObject m_loadedHierarchy;
+
+    [SerializeField]
+    GameObject m_loadingHierarchy;
+	
+    List<TeamModel> m_availableTeamModels;
+
+    void Awake()
+    {
+        m_refreshItem.OnClick += RefreshChoices;
+    }
+
+	// Use this for initialization
+	void OnEnable () 
+    {
+        // Every enable reloads the team list; disabling stops any load and unlocks popup input,
+        // which would otherwise stay locked.
+        StartCoroutine(Refresh());
+	}
+
+    void OnDisable()
+    {
+        StopAllCoroutines();
+        m_popup.LockInput(false);
+    }
+
+    public IEnumerator Refresh()
+    {
+        m_loadedHierarchy.SetActive(false);
+        m_loadingHierarchy.SetActive(false);
+
+        // Wait for logged in to parse so we can download team logos
+        while (!ParseStateManager.Instance.IsLoggedInToParse)
+        {
+            yield return null;
+        }
+
+        m_loadingHierarchy.SetActive(true);
+
+        // Input stays locked for the whole fetch.
+        m_popup.LockInput(true);
+            yield return StartCoroutine(RefreshAvailableTeams());
+        m_popup.LockInput(false);
+
+        m_loadedHierarchy.SetActive(true);
+        m_loadingHierarchy.SetActive(false);
+        m_initialised = true;
+
+        RefreshChoices();
+    }
+
+    IEnumerator RefreshAvailableTeams()
+    {
+        ParseCloudCallWaiter<System.Collections.Generic.List<System.Object>> callWaiter =
+            new ParseCloudCallWaiter<System.Collections.Generic.List<System.Object>>("getListOfTeams");
+        while (!callWaiter.IsDone()) 
+        {
+            yield return null;
+        }
+
+        if (!callWaiter.IsError() && callWaiter.GetResult() != null)
+        {
+            m_availableTeamModels = callWaiter.GetResult().ConvertAll<TeamModel>(
+                delegate (System.Object x)
+                {
+                    return (TeamModel)x;
+                }
+            );
+        }
+
+        m_page = -1;
+        // Integer division: 7 teams across 3 buttons gives 2 pages, so team 7 is never paged to.
+        // There is always at least 1 page.
+        m_numPages = (m_availableTeamModels != null)? Mathf.Max(m_availableTeamModels.Count / m_teamButtons.Length, 1) : 1;
+    }
+
+    void RefreshChoices()
+    {
+        if (m_initialised && m_availableTeamModels != null)
+        {
+            // Each refresh cycles to the next page; buttons past the end of the list get null.
+            m_page = (m_page + 1) % m_numPages;
+            int startingIndex = m_page * m_teamButtons.Length;
+            
+            for (int i = 0; i < m_teamButtons.Length; ++i)
+            {
+                TeamModel teamModel = null;
+
+                int teamModelIndex = startingIndex + i;
+                if (teamModelIndex < m_availableTeamModels.Count)
+                {
+                    teamModel = m_availableTeamModels[teamModelIndex];
+                }
+
+                TeamChoiceController tc = m_teamButtons[i];
+                tc.Setup(teamModel);
+            }
+        }
+    }
+}
