@@ -1,5 +1,5 @@
 using UnityEngine;
-using PicnicCommon;
+using ZalviZo;
 
 /// <summary>
 /// Button that claims banked moves. The label is refreshed every frame, but the collider is enabled

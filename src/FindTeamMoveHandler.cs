@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using PicnicCommon;
+using ZalviZo;
 using UnityEngine;
 using Parse;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using PicnicCommon;
+using ZalviZo;
 using System.Collections.Generic;
 
 public class GatherTargetSpawner : MonoBehaviour 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Parse;
-using PicnicCommon;
+using ZalviZo;
 
 /***
  * Responsible for spawning the joinable team prefabs, and getting the data from the server.
@@ -18,7 +18,7 @@ public class JoinableTeamsSpawner : MonoBehaviour
     bool m_initialised = false;
 
     [SerializeField]
-    PicnicCommon.UIPopUp m_popup;
+    ZalviZo.UIPopUp m_popup;
 
     [SerializeField]
     tk2dUIItem m_refreshItem;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using PicnicCommon;
+using ZalviZo;
 
 /// <summary>
 /// Counts from tomorrow's current total up by the banked moves in green, once the found-moves

@@ -1,5 +1,5 @@
 using System.Collections;
-using PicnicCommon;
+using ZalviZo;
 using Parse;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using PicnicCommon;
+using ZalviZo;
 
 public class TeamMoveNotificationDisplayController : MonoBehaviour 
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using PicnicCommon;
+using ZalviZo;
 
 /// <summary>
 /// Displays the team name.
