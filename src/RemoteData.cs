@@ -125,9 +125,12 @@ public class TeamManager : Singleton<TeamManager>
         get { return CurrentTeam != null; }
     }
 
+    /// <summary>
+    /// The team's other members.
+    /// </summary>
     public List<ParseUser> TeamMembers
     {
-        get { return IsMemberOfTeam ? CurrentTeam.Members : null; }
+        get { return IsMemberOfTeam ? CurrentTeam.Members.FindAll(member => member != ParseUser.CurrentUser) : null; }
     }
 
     public string TeamName
