@@ -91,18 +91,12 @@ public class FindTeamMoveHandler : Singleton<FindTeamMoveHandler>
     }
 
     /// <summary>
-    /// The getter always returns null and the setter discards its value, so the logged-out cooldown
-    /// never blocks.
+    /// When the last move was found; the logged-out cooldown counts from it.
     /// </summary>
     public System.DateTime? m_lastDateFound
     {
-        get
-        {
-            return null;
-        }
-        set
-        {
-        }
+        get;
+        set;
     }
 
 

@@ -98,9 +98,9 @@ public class JoinableTeamsSpawner : MonoBehaviour
         }
 
         m_page = -1;
-        // Integer division: 7 teams across 3 buttons gives 2 pages, so team 7 is never paged to.
+        // Rounds up, so a last partial page is shown too (7 teams across 3 buttons give 3 pages).
         // There is always at least 1 page.
-        m_numPages = (m_availableTeamModels != null)? Mathf.Max(m_availableTeamModels.Count / m_teamButtons.Length, 1) : 1;
+        m_numPages = (m_availableTeamModels != null)? Mathf.Max((m_availableTeamModels.Count + m_teamButtons.Length - 1) / m_teamButtons.Length, 1) : 1;
     }
 
     void RefreshChoices()

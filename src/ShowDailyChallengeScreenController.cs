@@ -62,13 +62,17 @@ public class ShowDailyChallengeScreenController : Singleton<ShowDailyChallengeSc
             }
         }
         
-        // Only the failure popup is shown here; no success path opens a screen.
+        // The failure popup, or else the pre-team-game popup.
         if (error)
         {
             string title = LanguageProvider.Instance.GetNamedTextImmediate(m_dailyChallengeUnavailableTitle);
             string body =  LanguageProvider.Instance.GetNamedTextImmediate(m_dailyChallengeUnavailableBody);
             string button = LanguageProvider.Instance.GetNamedTextImmediate(m_dailyChallengeUnavailableButton);
             CommonUtils.Instance.ShowGenericPopupNext(title, body, button);
+        }
+        else
+        {
+            UIPopupManager.Instance.DisplayPopup(m_preTeamGamePopup, new UIPopupData());
         }
     }
 }
