@@ -16,6 +16,19 @@ public class ParseStateManager : Singleton<ParseStateManager>
     {
         get { return IsLoggedInToParse && ParseUser.CurrentUser.IsAuthenticated; }
     }
+
+    /// <summary>
+    /// The current user's object under that key; null when logged out or unset.
+    /// </summary>
+    public static T GetCurrentUserObject<T>(string key) where T : ParseObject
+    {
+        T value = null;
+        if (ParseUser.CurrentUser != null)
+        {
+            ParseUser.CurrentUser.TryGetValue(key, out value);
+        }
+        return value;
+    }
 }
 
 [ParseClassName("PlayerRemoteModel")]
@@ -77,15 +90,7 @@ public class RemoteData : Singleton<RemoteData>
 
     public PlayerRemoteModel Model
     {
-        get
-        {
-            PlayerRemoteModel model = null;
-            if (ParseUser.CurrentUser != null)
-            {
-                ParseUser.CurrentUser.TryGetValue("remoteModel", out model);
-            }
-            return model;
-        }
+        get { return ParseStateManager.GetCurrentUserObject<PlayerRemoteModel>("remoteModel"); }
     }
 
     public IEnumerator Refresh()
@@ -109,15 +114,7 @@ public class TeamManager : Singleton<TeamManager>
 
     public TeamModel CurrentTeam
     {
-        get
-        {
-            TeamModel team = null;
-            if (ParseUser.CurrentUser != null)
-            {
-                ParseUser.CurrentUser.TryGetValue("team", out team);
-            }
-            return team;
-        }
+        get { return ParseStateManager.GetCurrentUserObject<TeamModel>("team"); }
     }
 
     public bool IsMemberOfTeam

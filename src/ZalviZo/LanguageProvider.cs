@@ -38,7 +38,7 @@ namespace ZalviZo
         public string GetNamedTextImmediate(string key)
         {
             string text;
-            return HasNamedText(key) && Texts.TryGetValue(key, out text) ? text : key;
+            return key != null && Texts.TryGetValue(key, out text) ? text : key;
         }
 
         public bool HasNamedText(string key)
