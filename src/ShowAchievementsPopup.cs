@@ -25,6 +25,15 @@ public class ShowAchievementsPopup : ZalviZo.UIPopUp
         m_achievementsWithRewardsToClaim.Clear();
         m_claimedAchievements.Clear();
 
+        // Items of an earlier refresh go first, so each achievement is listed once; each is taken off
+        // the grid before it is destroyed, as the engine destroys only at the end of the frame.
+        while (m_layoutGrid.transform.childCount > 0)
+        {
+            Transform oldItem = m_layoutGrid.transform.GetChild(0);
+            oldItem.SetParent(null);
+            Destroy(oldItem.gameObject);
+        }
+
         foreach (AchievementInstance achievement in ZalviZo.Singleton<SaveData>.Instance.AchievementsModel.AchievementsById.Values)
         {
             // Complete and unclaimed, then complete and claimed; anything not complete falls to

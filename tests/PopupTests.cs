@@ -158,8 +158,10 @@ public class PopupTests : SceneTest
         achievements["win"] = new AchievementInstance { NameKey = "ACHIEVEMENT_FIRST_WIN", IsComplete = true, HasPlayerClaimedReward = true };
         achievements["team"] = new AchievementInstance { NameKey = "ACHIEVEMENT_TEAM_PLAYER", HasPlayerClaimedReward = true };
         achievements["collect"] = new AchievementInstance { NameKey = "ACHIEVEMENT_COLLECTOR", IsComplete = true };
-        Show(Scene.AchievementsPopup);
+        ShowAchievementsPopup popup = Show(Scene.AchievementsPopup).GetComponent<ShowAchievementsPopup>();
         Scene.Frames();
+        Assert.Equal(new[] { "Collector", "Team player", "First win" }, Texts("AchievementName"));
+        popup.Refresh();
         Assert.Equal(new[] { "Collector", "Team player", "First win" }, Texts("AchievementName"));
     }
 
