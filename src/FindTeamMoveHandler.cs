@@ -137,8 +137,8 @@ public class FindTeamMoveHandler : Singleton<FindTeamMoveHandler>
 
     private IEnumerator ReconcileMovesEnumerator(System.Action<bool> successCallback = null)
     {
-        // Local banked moves are cleared only after the server reports success, so a failed call
-        // keeps them for a later retry.
+        // Local banked moves are taken off only after the server reports success, so a failed call
+        // keeps them for a later retry; moves banked while the call waits stay banked.
         int bankedMoveCount = GetNumberOfMovesBanked();
         if (bankedMoveCount > 0)
         {
@@ -170,7 +170,7 @@ public class FindTeamMoveHandler : Singleton<FindTeamMoveHandler>
 
             if (success)
             {
-                ClearBankedMoves();
+                SaveData.Instance.StatusModel.BankedMoves -= bankedMoveCount;
                 yield return StartCoroutine(RemoteData.Instance.Refresh());
             }
         }
