@@ -59,8 +59,8 @@ public class FindTeamMoveHandler : Singleton<FindTeamMoveHandler>
                     bool useChance =
                         (ParseStateManager.Instance.IsAuthenticated && InternetReachabilityVerifier.Instance.status == InternetReachabilityVerifier.Status.NetVerified);
                     bool isLoggedOutAndCanFindMove = !ParseStateManager.Instance.IsAuthenticated &&
-                                                     (m_lastDateFound == null || 
-                                                     ((System.DateTime.Now - m_lastDateFound.Value).TotalHours >= Configuration.Current.MiscData.HoursBetweenFindingMovesWhenLoggedOut));
+                                                     (LastDateFound == null || 
+                                                     ((System.DateTime.Now - LastDateFound.Value).TotalHours >= Configuration.Current.MiscData.HoursBetweenFindingMovesWhenLoggedOut));
 
                     if (useChance || isLoggedOutAndCanFindMove)
                     {
@@ -69,7 +69,7 @@ public class FindTeamMoveHandler : Singleton<FindTeamMoveHandler>
 
                     if (diceRoll <= chance)
                     {
-                        m_lastDateFound = System.DateTime.Now;
+                        LastDateFound = System.DateTime.Now;
                         BankMove();
                         return true;
                     }
@@ -79,7 +79,7 @@ public class FindTeamMoveHandler : Singleton<FindTeamMoveHandler>
             {
                 if (TeamplayUnlockHandler.Instance.HasUnlockedFeature(TeamplayUnlockHandler.Feature.DailyChallengeMoves)) 
                 {
-                    m_lastDateFound = System.DateTime.Now;
+                    LastDateFound = System.DateTime.Now;
                     m_hasUnlocked = true;
                     BankMove();
                     return true;
@@ -93,7 +93,7 @@ public class FindTeamMoveHandler : Singleton<FindTeamMoveHandler>
     /// <summary>
     /// When the last move was found; the logged-out cooldown counts from it.
     /// </summary>
-    public System.DateTime? m_lastDateFound
+    public System.DateTime? LastDateFound
     {
         get;
         set;

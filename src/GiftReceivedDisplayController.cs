@@ -21,11 +21,11 @@ public class GiftReceivedDisplayController : MonoBehaviour
         m_giftReceivedTitle.text = string.Format(titleTemplate, playerName);
 
         // Body for THANKED_FOR_GIFT.
-        string kBodyTemplateThanked = LanguageProvider.Instance.GetNamedTextImmediate("THANKED_FOR_GIFT");
-        m_thankedTextMesh.text = string.Format(kBodyTemplateThanked, playerName);
+        string bodyTemplateThanked = LanguageProvider.Instance.GetNamedTextImmediate("THANKED_FOR_GIFT");
+        m_thankedTextMesh.text = string.Format(bodyTemplateThanked, playerName);
 
         // Body for THANK_FOR_GIFT.
-        string kBodyTemplateUnthanked = LanguageProvider.Instance.GetNamedTextImmediate("THANK_FOR_GIFT");
-        m_unthankedTextMesh.text = string.Format(kBodyTemplateUnthanked, playerName);
+        string bodyTemplateUnthanked = LanguageProvider.Instance.GetNamedTextImmediate("THANK_FOR_GIFT");
+        m_unthankedTextMesh.text = string.Format(bodyTemplateUnthanked, playerName);
     }
 }

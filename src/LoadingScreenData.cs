@@ -26,7 +26,7 @@ public class LoadingScreenData
         foreach (LoadingScreenItem item in m_loadingScreenItems)
         {
             // Stays true unless a check below fails.
-            bool alreadyExists = true;
+            bool isEligible = true;
             // An item with a null condition list also skips the text and texture checks.
             if (item.m_eligibilityConditions != null)
             {
@@ -34,24 +34,24 @@ public class LoadingScreenData
                 {
                     if (condition.GetIsValid() == false)
                     {
-                        alreadyExists = false;
+                        isEligible = false;
                         break;
                     }
                 }
                 if (!string.IsNullOrEmpty(item.m_namedTextKey) && !Singleton<LanguageProvider>.Instance.HasNamedText(item.m_namedTextKey))
                 {
-                    alreadyExists = false;
+                    isEligible = false;
                 }
                 // The texture counts as present if either the asset catalogue or Resources can
                 // find it.
                 if (Singleton<AssetVersionCatalogue>.Instance.GetAssetFromName(item.m_textureKey) == null 
                     && Resources.Load(item.m_textureKey) == null)
                 {
-                    alreadyExists = false;
+                    isEligible = false;
                 }
             }
 
-            if (alreadyExists)
+            if (isEligible)
             {
                 results.Add(item);
             }
