@@ -80,8 +80,8 @@ public class JoinableTeamsSpawner : MonoBehaviour
 
     IEnumerator RefreshAvailableTeams()
     {
-        ParseCloudCallWaiter<System.Collections.Generic.List<System.Object>> callWaiter =
-            new ParseCloudCallWaiter<System.Collections.Generic.List<System.Object>>("getListOfTeams");
+        ParseCloudCallWaiter<List<object>> callWaiter =
+            new ParseCloudCallWaiter<List<object>>("getListOfTeams");
         while (!callWaiter.IsDone()) 
         {
             yield return null;
@@ -90,7 +90,7 @@ public class JoinableTeamsSpawner : MonoBehaviour
         if (!callWaiter.IsError() && callWaiter.GetResult() != null)
         {
             m_availableTeamModels = callWaiter.GetResult().ConvertAll<TeamModel>(
-                delegate (System.Object x)
+                delegate (object x)
                 {
                     return (TeamModel)x;
                 }

@@ -27,7 +27,7 @@ public class LoadingScreenDisplay : MonoBehaviour
 			}
 			else
 			{
-				DebugLog.LogWarning(("EnableObjectBasedOnOrientation :: GameObject " + name + " is on layer " + gameObject.layer + ", which has no tk2dCamera currently viewing it."));
+				DebugLog.LogWarning("EnableObjectBasedOnOrientation :: GameObject " + name + " is on layer " + gameObject.layer + ", which has no tk2dCamera currently viewing it.");
 			}
 		}
 	}
