@@ -26,12 +26,13 @@ public class PlayTeamGameController : MonoBehaviour
     [SerializeField]
     tk2dSlicedSprite m_playGameSprite;
 
+    [SerializeField]
+    BoostImpController m_boostSelectionController;
+
     /// <summary>
     /// Play only shows state here: an already played level greys the sprite but leaves the click
     /// handler attached.
     /// </summary>
-    [SerializeField]
-    BoostImpController m_boostSelectionController;
 	// Use this for initialization
 	void Start () 
     {
